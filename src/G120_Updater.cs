@@ -322,10 +322,12 @@ namespace G120_Updater
                                     MessageBoxButtons.OKCancel,
                                     MessageBoxIcon.Stop))
                     {
-                        // Cancelling clears only the text box and list view. hexfiles, sigfiles
-                        // and totalfile keep the files just read.
+                        // Cancelling clears the text box, the list view and the files just read.
                         this.tb_firmware.Text = "Select fimware files...";
                         this.listViewFiles.Items.Clear();
+                        sigfiles = new string[MAX_FILE_SUPPORT];
+                        hexfiles = new string[MAX_FILE_SUPPORT];
+                        totalfile = 0;
                         return;
                     }
                     this.tb_firmware.Text = files;
@@ -718,15 +720,19 @@ namespace G120_Updater
         /// </summary>
         private bool isErasing = false;
         /// <summary>
-        /// Runs on the worker thread. The order is: optional erase, then the image check, then the
+        /// Runs on the worker thread. The order is: the image check, then optional erase, then the
         /// XModem transfer, then closing the serial port because the board reboots after loading.
-        /// The erase comes before the image check, so with the box ticked the board is erased even
-        /// when no image is loaded.
         /// </summary>
         private bool UpdateTinyBooter()
         {
             try
             {
+                if (_tinybooterData == null)
+                {
+                    DumpToOutput("Select TinyBooter file: This file usually has RENVABEX extension (*.RENVABEX) ");
+                    return false;
+                }
+
                 RENVABEXDeploy _deploy = new RENVABEXDeploy(_portCOM);
                 if (_deploy != null && checkBoxErase.Checked)
                 {
@@ -736,12 +742,6 @@ namespace G120_Updater
                     _deploy.EraserData();
                 }
                 isErasing = false;
-
-                if (_tinybooterData == null)
-                {
-                    DumpToOutput("Select TinyBooter file: This file usually has RENVABEX extension (*.RENVABEX) ");
-                    return false;
-                }
 
                 if (_deploy != null && (_xmodem != null))
                 {
@@ -1009,8 +1009,8 @@ namespace G120_Updater
         {
             if ((myThread != null) && (myThread.IsAlive == true)) return;
 
-            // Cleared before each run, so the prompt below is shown and UpdateThread starts with
-            // the bootloader load.
+            // Cleared before each run. isReadyToUpdate sets it when the board is already in
+            // TinyBooter; then the prompt below and the bootloader load are skipped.
             deviceInTinyBooterMode = false;
 
             this.richTextBoxOutput.Clear();
@@ -1467,8 +1467,9 @@ namespace G120_Updater
         }
 
         /// <summary>
-        /// Checks the sig/hex counts, then that every file exists, then opens the bootloader serial
-        /// port. A true return leaves _portCOM open and set up for UpdateTinyBooter.
+        /// Checks the sig/hex counts, then that every file exists, then looks for a board already in
+        /// TinyBooter on USB. Only when there is none does it open the bootloader serial port. A true
+        /// return leaves deviceInTinyBooterMode set, or _portCOM open and set up for UpdateTinyBooter.
         /// </summary>
         private bool isReadyToUpdate()
         {
@@ -1511,6 +1512,11 @@ namespace G120_Updater
             {
                 return false;
             }
+
+            if (ConnectToTinyBooter())
+                return true;
+            if (deviceInTinyBooterMode)
+                return false;
 
             if (!ConnectedToBootLoader())
             {
