@@ -31,6 +31,7 @@ namespace UpdaterTests
         public Updater Form;
 
         private readonly List<Process> _boards = new List<Process>();
+        private string _chosenFiles;
         private readonly System.Windows.Forms.Timer _answerer = new System.Windows.Forms.Timer { Interval = 50 };
 
         /// <summary>
@@ -182,6 +183,15 @@ namespace UpdaterTests
         }
 
         /// <summary>
+        /// The next file dialog opens these files.
+        /// </summary>
+        public void ChooseFiles(params string[] files)
+        {
+            _chosenFiles = files.Length == 1 ? files[0] : string.Join(" ", files.Select(f => "\"" + f + "\""));
+            Answers.Enqueue("Open");
+        }
+
+        /// <summary>
         /// Answers each dialog that the form opens (message boxes, About) with the button that
         /// Answers names next, else OK, and keeps its text in Messages.
         /// </summary>
@@ -197,7 +207,10 @@ namespace UpdaterTests
                 Messages.Add(text != null ? (string)text.GetValue(box) : box.Text + ": " + string.Join(" ", box.Controls.OfType<Label>().Select(l => l.Text)));
                 if (Answers.Count > 0)
                     Answers.Dequeue();
-                button.PerformClick();
+                if (answer == "Open")
+                    box.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = _chosenFiles;
+                // Clicked from the message loop, so that a dialog which the click opens is answered too.
+                box.BeginInvoke((Action)button.PerformClick);
             }
         }
 
