@@ -39,7 +39,7 @@ namespace UpdaterTests
             {
                 driver.Show();
                 driver.Menu("aboutEMXUpdaterToolStripMenuItem");
-                Assert.Contains(driver.Messages, m => m.StartsWith("About G120 Updater: G120 Updater version "));
+                Assert.Contains("About G120 Updater: G120 Updater version 1.0.0", driver.Messages);
                 Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), f => f.Visible && f.Modal);
             }
         }
