@@ -1,6 +1,5 @@
 // Stand-in support: the board folder that the stand-ins share (see README).
 using System;
-using System.Collections.Generic;
 using System.IO;
 
 namespace Stubs
@@ -25,21 +24,6 @@ namespace Stubs
             string[] boards = Directory.GetDirectories(Folder);
             Array.Sort(boards, StringComparer.Ordinal);
             return boards;
-        }
-
-        /// <summary>
-        /// The key=value lines of a board's file.
-        /// </summary>
-        public static Dictionary<string, string> ReadKeys(string path)
-        {
-            var keys = new Dictionary<string, string>();
-            foreach (string line in File.ReadAllLines(path))
-            {
-                int eq = line.IndexOf('=');
-                if (eq > 0)
-                    keys[line.Substring(0, eq).Trim()] = line.Substring(eq + 1).Trim();
-            }
-            return keys;
         }
     }
 }

@@ -36,7 +36,7 @@ namespace System.Management
                 string serial = Path.Combine(board, "serial");
                 if (!File.Exists(serial))
                     continue;
-                Dictionary<string, string> row = Boards.ReadKeys(serial);
+                Dictionary<string, string> row = ReadKeys(serial);
                 string value;
                 if (m.Groups["key"].Success && !(row.TryGetValue(m.Groups["key"].Value, out value) && value == m.Groups["value"].Value))
                     continue;
@@ -47,6 +47,21 @@ namespace System.Management
                 result.Add(new ManagementObject(selected));
             }
             return result;
+        }
+
+        /// <summary>
+        /// The key=value lines of a board's file.
+        /// </summary>
+        private static Dictionary<string, string> ReadKeys(string path)
+        {
+            var keys = new Dictionary<string, string>();
+            foreach (string line in File.ReadAllLines(path))
+            {
+                int eq = line.IndexOf('=');
+                if (eq > 0)
+                    keys[line.Substring(0, eq).Trim()] = line.Substring(eq + 1).Trim();
+            }
+            return keys;
         }
     }
 
