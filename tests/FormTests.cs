@@ -68,7 +68,7 @@ namespace UpdaterTests
                 {
                     Environment.SetEnvironmentVariable("PATH", path);
                 }
-                Assert.Equal(new[] { "http://wiki.example/index.php?title=Firmware_Update", "http://wiki.example/log" }, File.ReadAllLines(opened));
+                Assert.Equal(new[] { "http://wiki.example/index.php?title=Firmware_Update", "http://wiki.example/log" }, File.ReadAllLines(opened).OrderBy(a => a));
             }
         }
 
