@@ -226,8 +226,8 @@ namespace G120_Updater
         /// so a .hex file is reached only through its .sig. The last 4 characters are dropped and
         /// ".hex" is tried first, then the bare name. For example, "C:\fw\Config.sig" gives
         /// "C:\fw\Config.hex" if that exists. Each .sig is stored even when no hex is found, while
-        /// hexfiles grows only on a match. So hexfiles[i] and sigfiles[i] pair up only while every
-        /// .sig has its hex.
+        /// hexfiles grows only on a match. A matched .sig moves to its hex's index, so hexfiles[i]
+        /// and sigfiles[i] pair up and the .sig files with no hex follow them.
         /// </summary>
         private void AddFirmwareFileToList(ref String files, string file, ref int index_hex, ref int index_sig)
         {
@@ -260,6 +260,8 @@ namespace G120_Updater
                     ListViewItem item = new ListViewItem(name);
                     item.SubItems.Add(hexfile);
                     this.listViewFiles.Items.Add(item);
+                    sigfiles[index_sig - 1] = sigfiles[index_hex];
+                    sigfiles[index_hex] = file;
                     hexfiles[index_hex++] = hexfile;
                     files += hexfile + ";";
                 }
@@ -375,12 +377,13 @@ namespace G120_Updater
 
         /// <summary>
         /// Deploys hexfiles[i] with sigfiles[i] in index order. A Deploy that returns false is
-        /// logged and the next file is tried; an exception stops the loop and returns false. Only
-        /// when the last file deploys does the device optionally get its USB name changed and get
-        /// restarted with Execute(0).
+        /// logged, the next file is tried and false is returned at the end; an exception stops the
+        /// loop and returns false. Only when the last file deploys does the device optionally get
+        /// its USB name changed and get restarted with Execute(0).
         /// </summary>
         private bool UpdateFirmware()
         {
+            bool result = true;
             // The using block disposes the same object that is cached in _mfDevice.
             // DisconnectFromSelectedDevice then clears the field.
             using (MFDevice _device = ConnectToSelectedDevice(false))
@@ -419,7 +422,10 @@ namespace G120_Updater
                             }
                         }
                         else
+                        {
                             DumpToOutput("... fail! ");
+                            result = false;
+                        }
                     }
                     catch (System.Exception ex)
                     {
@@ -431,7 +437,7 @@ namespace G120_Updater
                 }
                 DisconnectFromSelectedDevice();
             }
-            return true;
+            return result;
         }
         /// <summary>
         /// Called from the deploy engine, often off the UI thread. A ProgressBar rejects a Value
@@ -574,10 +580,7 @@ namespace G120_Updater
 
                 if (ofd.ShowDialog() == DialogResult.OK)
                 {
-                    // OpenFile opens a new stream on each call. The first one only supplies the
-                    // length; the second is read from the start.
-                    _tinybooterData = new byte[ofd.OpenFile().Length];
-                    ofd.OpenFile().Read(_tinybooterData, 0, _tinybooterData.Length);
+                    _tinybooterData = ReadFile(ofd.FileName);
                     this.tb_tinybooter.Text = ofd.FileName;
 
                     int i = ofd.FileName.Length - 1;
@@ -798,9 +801,8 @@ namespace G120_Updater
         }
 
         /// <summary>
-        /// Always searches again; the old _portCOM reference is dropped without being closed.
-        /// Returns false when no single matching port is found, or when opening or the version
-        /// query throws.
+        /// Always searches again. Returns false when no single matching port is found, or when
+        /// opening or the version query throws; the port is then closed.
         /// </summary>
         private bool ConnectedToBootLoader()
         {
@@ -823,6 +825,7 @@ namespace G120_Updater
                     catch (Exception ex)
                     {
                         _debugError = ex.ToString();
+                        DisConnectPortCOM();
                         return false;
                     }
                 }
@@ -1556,6 +1559,7 @@ namespace G120_Updater
             {
                 DumpToOutput("Error while connecting to the device. Try again! ");
                 _debugError = ex.ToString();
+                DisconnectFromSelectedDevice();
             }
         }
 
@@ -1604,10 +1608,9 @@ namespace G120_Updater
             }
             
             _about = new About();
-            // Centred horizontally on this form, with Y at half the form's bottom edge. For a form
-            // at (100, 50), 979 x 592, and a dialog 300 wide: X = 100 + 489 - 150 = 439, Y = (50 +
-            // 592) / 2 = 321.
-            _about.SetDesktopLocation(this.Location.X + this.Width / 2 - _about.Width / 2, (this.Location.Y + this.Height) / 2);
+            // Centred on this form. For a form at (100, 50), 979 x 592, and a dialog 300 x 130:
+            // X = 100 + 489 - 150 = 439, Y = 50 + 296 - 65 = 281.
+            _about.SetDesktopLocation(this.Location.X + this.Width / 2 - _about.Width / 2, this.Location.Y + this.Height / 2 - _about.Height / 2);
             _about.ShowDialog();
         }
 
@@ -1722,12 +1725,14 @@ namespace G120_Updater
         {
             using (MFDevice _device = ConnectToSelectedDevice(false))
             {
+                if (_device == null) return;
                 MFUsbConfiguration usbConfig = new MFUsbConfiguration(_device);
 
                 // Name is changed on the configuration read by Load, before Save writes it.
                 usbConfig.Load();
                 usbConfig.Name = "AA";
                 usbConfig.Save();
+                DisconnectFromSelectedDevice();
             }
         }
 

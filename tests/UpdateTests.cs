@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -123,22 +124,24 @@ namespace UpdaterTests
         }
 
         [Fact]
-        public void Update_with_a_board_that_never_answers_ends_in_the_error_line()
+        public void Update_with_a_board_that_never_answers_ends_in_the_error_line_and_closes_the_port()
         {
             using (var driver = new FormDriver(true))
             {
-                driver.StartBoard("board1");
+                string port = File.ReadAllLines(Path.Combine(driver.StartBoard("board1"), "serial"))[0].Substring("DeviceID=".Length);
                 driver.StopBoards();
                 driver.Show();
                 driver.Click("buttonUpdate");
 
                 Assert.Contains("Can not connect to the device!", driver.Log);
                 Assert.DoesNotContain("Device will be updated", driver.Log);
+                var openPorts = new ProcessStartInfo("find", "/proc/" + Process.GetCurrentProcess().Id + "/fd -lname " + port) { UseShellExecute = false, RedirectStandardOutput = true };
+                Assert.Equal("", Process.Start(openPorts).StandardOutput.ReadToEnd());
             }
         }
 
         [Fact]
-        public void Update_logs_a_hex_file_with_a_bad_checksum_and_deploys_the_next()
+        public void Update_logs_a_hex_file_with_a_bad_checksum_deploys_the_next_and_fails()
         {
             using (var driver = new FormDriver(true))
             {
@@ -155,6 +158,8 @@ namespace UpdaterTests
                 Assert.False(File.Exists(Path.Combine(board, "Config.bin")));
                 Assert.True(File.Exists(Path.Combine(board, "Firmware.bin")));
                 Assert.True(File.Exists(Path.Combine(board, "Firmware2.bin")));
+                Assert.DoesNotContain("Updating TinyBooter and Firmware is complete", driver.Log);
+                Assert.Equal(1, FormDriver.ExitCode);
             }
         }
     }
