@@ -461,17 +461,17 @@ namespace G120_Updater
             if (this.progressBar.InvokeRequired)
             {
                 SetValue Max = SetMaxValueBar;
-                SetValue Min = SetMinValueBar;
+                SetValue Current = SetValueBar;
                 UpdateForm _update1 = new UpdateForm(progressBar.Update);
                 if (value2 >= total2)
                 {
                     this.progressBar.Invoke(Max, value2);
-                    this.progressBar.Invoke(Min, value2);
+                    this.progressBar.Invoke(Current, value2);
                 }
                 else
                 {
                     this.progressBar.Invoke(Max, total2);
-                    this.progressBar.Invoke(Min, value2);
+                    this.progressBar.Invoke(Current, value2);
                 }
                 this.progressBar.Invoke(_update1);
             }
@@ -850,17 +850,17 @@ namespace G120_Updater
                 if (this.progressBar.InvokeRequired)
                 {
                     SetValue SetMax = SetMaxValueBar;
-                    SetValue SetMin = SetMinValueBar;
+                    SetValue SetCurrent = SetValueBar;
                     UpdateForm _update1 = new UpdateForm(progressBar.Update);
                     if (_value >= _total)
                     {
                         this.progressBar.Invoke(SetMax, _value);
-                        this.progressBar.Invoke(SetMin, _value);
+                        this.progressBar.Invoke(SetCurrent, _value);
                     }
                     else
                     {
                         this.progressBar.Invoke(SetMax, _total);
-                        this.progressBar.Invoke(SetMin, _value);
+                        this.progressBar.Invoke(SetCurrent, _value);
                     }
                     this.progressBar.Invoke(_update1);
                 }
@@ -908,11 +908,11 @@ namespace G120_Updater
         }
 
         /// <summary>
-        /// Sets Value, not Minimum; the progress handlers pass the current count through it.
+        /// The progress handlers pass the current count through it.
         /// </summary>
-        public void SetMinValueBar(int min)
+        public void SetValueBar(int value)
         {
-            this.progressBar.Value = min; // set progress bar Value
+            this.progressBar.Value = value; // set progress bar Value
         }
         public void SetTextTitle(string text)
         {
@@ -952,18 +952,18 @@ namespace G120_Updater
                 if (this.progressBar.InvokeRequired)
                 {
                     SetValue SetMax = SetMaxValueBar;
-                    SetValue SetMin = SetMinValueBar;
+                    SetValue SetCurrent = SetValueBar;
                     UpdateForm _update1 = new UpdateForm(progressBar.Update);
 
                     if (_value >= _total)
                     {
                         this.progressBar.Invoke(SetMax, _value);
-                        this.progressBar.Invoke(SetMin, _value);
+                        this.progressBar.Invoke(SetCurrent, _value);
                     }
                     else
                     {
                         this.progressBar.Invoke(SetMax, _total);
-                        this.progressBar.Invoke(SetMin, _value);
+                        this.progressBar.Invoke(SetCurrent, _value);
                     }
                     this.progressBar.Invoke(_update1);
                 }
@@ -1328,12 +1328,12 @@ namespace G120_Updater
             this.toolTip.SetToolTip(this.tb_tinybooter,
                      "This is usually under C:\\Program Files (x86)\\RENVABEX Electronics\\RENVABEX Premium NETMF v4.2 SDK\\G120\\Firmware\\TinyBooter");
 
-            string srceenhightUrl = "SOFTWARE\\Wow6432Node\\Microsoft\\.NETMicroFramework\\v4.2\\AssemblyFoldersEx\\RENVABEX Premium NETMF v4.2 SDK";
+            string sdkRegistryKey = "SOFTWARE\\Wow6432Node\\Microsoft\\.NETMicroFramework\\v4.2\\AssemblyFoldersEx\\RENVABEX Premium NETMF v4.2 SDK";
             // On 64-bit Windows the path goes through Wow6432Node, where the registry keys of
             // 32-bit programs appear.
             if (Environment.Is64BitOperatingSystem == false)
-                srceenhightUrl = "SOFTWARE\\Microsoft\\.NETMicroFramework\\v4.2\\AssemblyFoldersEx\\RENVABEX Premium NETMF v4.2 SDK";
-            String value = NETUtil.AccessRegister.FindRegisterValue(srceenhightUrl, 0);
+                sdkRegistryKey = "SOFTWARE\\Microsoft\\.NETMicroFramework\\v4.2\\AssemblyFoldersEx\\RENVABEX Premium NETMF v4.2 SDK";
+            String value = NETUtil.AccessRegister.FindRegisterValue(sdkRegistryKey, 0);
             if (value != null)
             {
                 // The last 10 characters of the registry value are replaced by the board folder
@@ -1431,7 +1431,7 @@ namespace G120_Updater
             }
         }
 
-        private bool IsFileTinyBooterAndFirmwareExit()
+        private bool IsFileTinyBooterAndFirmwareExist()
         {
             if (File.Exists(this.tb_tinybooter.Text) == false)
             {
@@ -1511,7 +1511,7 @@ namespace G120_Updater
                 return false;
             }
 
-            if (IsFileTinyBooterAndFirmwareExit() == false)
+            if (IsFileTinyBooterAndFirmwareExist() == false)
             {
                 return false;
             }
