@@ -67,8 +67,8 @@ namespace G120_Updater
         /// Number of .hex files found; UpdateFirmware deploys indexes 0 to totalfile - 1.
         /// </summary>
         int totalfile = 0;
-        string[] hexfiles = new string[10];
-        string[] sigfiles = new string[10];
+        string[] hexfiles = new string[MAX_FILE_SUPPORT];
+        string[] sigfiles = new string[MAX_FILE_SUPPORT];
 
         /// <summary>
         /// Last folder a file was picked from; once set, both file dialogs open there.
@@ -946,8 +946,8 @@ namespace G120_Updater
             // Dump to output
             if (isProcessDone == false)
             {
-                int _value = (int)value;
-                int _total = (int)total;
+                int _value = value;
+                int _total = total;
 
                 if (this.progressBar.InvokeRequired)
                 {
@@ -1310,8 +1310,8 @@ namespace G120_Updater
 
             if (currentDPI == 120)
             {
-                FontRatioWidth = (float)(1.33);
-                FontRatioHeight = (float)(1.23);
+                FontRatioWidth = 1.33f;
+                FontRatioHeight = 1.23f;
             }
 
             defaulSrceenHight = (int)(592 * FontRatioHeight);
