@@ -110,7 +110,6 @@ namespace G120_Updater
         public void DumpToOutput(string text,
                              bool newLine, Color color) // void Dump to output text
         {
-            Color _color = color;
             text = " " + text;
             if (this.richTextBoxOutput.InvokeRequired)
             {
@@ -142,7 +141,7 @@ namespace G120_Updater
                 }
                 this.richTextBoxOutput.SelectionStart = this.richTextBoxOutput.Text.Length;
                 this.richTextBoxOutput.SelectionLength = text.Length;
-                this.richTextBoxOutput.SelectionColor = _color; // update databox with incoming text
+                this.richTextBoxOutput.SelectionColor = color; // update databox with incoming text
                 this.richTextBoxOutput.AppendText(text);
                 this.richTextBoxOutput.ScrollToCaret();
             }
@@ -361,7 +360,6 @@ namespace G120_Updater
                 if (DialogResult.OK == ofd.ShowDialog(this))
                 {
                     this.tb_firmware.Text = String.Empty; // empty textbox
-                    this.tb_firmware.Text = "";
                     this.listViewFiles.Items.Clear();
                     AddFirmwareFileToList(ofd);
                 }
@@ -689,8 +687,7 @@ namespace G120_Updater
         private string GetVersionBL()
         {
             string s = "";
-            byte[] dataout = new byte[1];
-            byte[] bytes = dataout;
+            byte[] bytes = new byte[1];
 
             _portCOM.Write("V");
             while (bytes[0] != 0x0D)
@@ -737,7 +734,7 @@ namespace G120_Updater
                 }
 
                 RENVABEXDeploy _deploy = new RENVABEXDeploy(_portCOM);
-                if (_deploy != null && checkBoxErase.Checked)
+                if (checkBoxErase.Checked)
                 {
                     isErasing = true;
                     _deploy.RENVABEXProcessEventHandle += new RENVABEXDeploy.ProcessEventHandle(deploy_RENVABEXProcessEventHandle);
@@ -746,7 +743,7 @@ namespace G120_Updater
                 }
                 isErasing = false;
 
-                if (_deploy != null && (_xmodem != null))
+                if (_xmodem != null)
                 {
                     _xmodem.PacketSent += new XModem.SendEventHandler(_xmodem_PacketSent);
                     DumpToOutput("Updating TinyBooter. Please wait... ");
@@ -809,8 +806,7 @@ namespace G120_Updater
             DumpToOutput("Connecting to device... ");
             try
             {
-                _portCOM = null;
-                _portCOM = (_portCOM == null) ? OpenFezBootloaderSerialPort() : _portCOM;
+                _portCOM = OpenFezBootloaderSerialPort();
                 if (_portCOM == null)
                 {
                     return false;
@@ -844,39 +840,34 @@ namespace G120_Updater
             // device_OnProgress. The final event's text goes to the log instead.
             if (isProcessDone == false)
             {
-                int _value = value;
-                int _total = total;
-
                 if (this.progressBar.InvokeRequired)
                 {
                     SetValue SetMax = SetMaxValueBar;
                     SetValue SetCurrent = SetValueBar;
                     UpdateForm _update1 = new UpdateForm(progressBar.Update);
-                    if (_value >= _total)
+                    if (value >= total)
                     {
-                        this.progressBar.Invoke(SetMax, _value);
-                        this.progressBar.Invoke(SetCurrent, _value);
+                        this.progressBar.Invoke(SetMax, value);
+                        this.progressBar.Invoke(SetCurrent, value);
                     }
                     else
                     {
-                        this.progressBar.Invoke(SetMax, _total);
-                        this.progressBar.Invoke(SetCurrent, _value);
+                        this.progressBar.Invoke(SetMax, total);
+                        this.progressBar.Invoke(SetCurrent, value);
                     }
                     this.progressBar.Invoke(_update1);
                 }
                 else
                 {
-                    _value = value;
-                    _total = total;
-                    if (_value >= _total)
+                    if (value >= total)
                     {
-                        this.progressBar.Maximum = _value;
-                        this.progressBar.Value = _value;
+                        this.progressBar.Maximum = value;
+                        this.progressBar.Value = value;
                     }
                     else
                     {
-                        this.progressBar.Maximum = _total;
-                        this.progressBar.Value = _value;
+                        this.progressBar.Maximum = total;
+                        this.progressBar.Value = value;
                     }
                     this.progressBar.Update();
                 }
@@ -946,40 +937,35 @@ namespace G120_Updater
             // Dump to output
             if (isProcessDone == false)
             {
-                int _value = value;
-                int _total = total;
-
                 if (this.progressBar.InvokeRequired)
                 {
                     SetValue SetMax = SetMaxValueBar;
                     SetValue SetCurrent = SetValueBar;
                     UpdateForm _update1 = new UpdateForm(progressBar.Update);
 
-                    if (_value >= _total)
+                    if (value >= total)
                     {
-                        this.progressBar.Invoke(SetMax, _value);
-                        this.progressBar.Invoke(SetCurrent, _value);
+                        this.progressBar.Invoke(SetMax, value);
+                        this.progressBar.Invoke(SetCurrent, value);
                     }
                     else
                     {
-                        this.progressBar.Invoke(SetMax, _total);
-                        this.progressBar.Invoke(SetCurrent, _value);
+                        this.progressBar.Invoke(SetMax, total);
+                        this.progressBar.Invoke(SetCurrent, value);
                     }
                     this.progressBar.Invoke(_update1);
                 }
                 else
                 {
-                    _value = value;
-                    _total = total;
-                    if (_value >= _total)
+                    if (value >= total)
                     {
-                        this.progressBar.Maximum = _value;
-                        this.progressBar.Value = _value;
+                        this.progressBar.Maximum = value;
+                        this.progressBar.Value = value;
                     }
                     else
                     {
-                        this.progressBar.Maximum = _total;
-                        this.progressBar.Value = _value;
+                        this.progressBar.Maximum = total;
+                        this.progressBar.Value = value;
                     }
                     this.progressBar.Update();
                 }
@@ -1100,12 +1086,7 @@ namespace G120_Updater
             }
             if (_device != null)
             {
-                OemMonitorInfo _moniter_Inf = null;
-
-                if (_device != null)
-                {
-                    _moniter_Inf = _device.GetOemMonitorInfo();
-                }
+                OemMonitorInfo _moniter_Inf = _device.GetOemMonitorInfo();
                 if (_moniter_Inf != null)
                 {
                     _tinyBooterversion_Installed = _moniter_Inf.Version.ToString();
@@ -1187,11 +1168,7 @@ namespace G120_Updater
 
                 if (!deviceInTinyBooterMode)
                 {
-                    OemMonitorInfo _moniter_Inf = null;
-                    if (_device != null)
-                    {
-                        _moniter_Inf = _device.GetOemMonitorInfo();
-                    }
+                    OemMonitorInfo _moniter_Inf = _device.GetOemMonitorInfo();
                     if (_moniter_Inf != null)
                     {
                         _tinyBooterversion_Installed = _moniter_Inf.Version.ToString();
@@ -1253,7 +1230,7 @@ namespace G120_Updater
                 {
                     waitingForm = new WaitingForm();
                 }
-                if (waitingForm != null) waitingForm.ShowDialog();
+                waitingForm.ShowDialog();
 
 
                 MFDevice _device = ConnectToSelectedDevice(false);
@@ -1380,7 +1357,6 @@ namespace G120_Updater
 
         void richTextBoxOutput_LinkClicked(object sender, LinkClickedEventArgs e)
         {
-            Process myProcess = new Process();
             Process.Start("IExplore.exe", e.LinkText);
         }
 
@@ -1602,11 +1578,6 @@ namespace G120_Updater
 
        private void aboutEMXUpdaterToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            if (_about != null)
-            {
-                _about = null;
-            }
-            
             _about = new About();
             // Centred on this form. For a form at (100, 50), 979 x 592, and a dialog 300 x 130:
             // X = 100 + 489 - 150 = 439, Y = 50 + 296 - 65 = 281.
@@ -1738,7 +1709,6 @@ namespace G120_Updater
 
         private void linkLabel1_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            Process myProcess = new Process();
             Process.Start("IExplore.exe", "http://wiki.example/index.php?title=Firmware_Update");
         }
     }
